@@ -1,0 +1,1 @@
+CREATE TABLE __SPFactor__ (Id int PRIMARY KEY, total float)

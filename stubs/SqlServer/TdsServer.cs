@@ -24,10 +24,12 @@ namespace SqlServer
             new[] { @"\b0x([0-9A-Fa-f]*)", "X'$1'" },
             new[] { @"\bINSERT \[", "INSERT INTO [" },
             new[] { @"\bDELETE \[", "DELETE FROM [" },
+            new[] { @"\( SELECT TOP \((\d+)\)(.*)\)(\s+AS \[Limit)", "( SELECT$2 LIMIT $1)$3" },
             new[] { @"^\s*SELECT TOP \((\d+)\)(.*)$", "SELECT$2 LIMIT $1" },
             new[] { @"\)\s*SELECT (.*)WHERE @@ROWCOUNT > 0 AND (.*) = scope_identity\(\)", ");SELECT $1WHERE changes() > 0 AND $2 = last_insert_rowid()" },
             new[] { @"\[int\] NOT NULL IDENTITY", "INTEGER NOT NULL" },
             new[] { @"\(max\)", "" },
+            new[] { @"as bit\)( END)? AS \[(\w+)\]", "as bit)$1 AS [$2:bit]" },
             new[] { @"INFORMATION_SCHEMA\.TABLES", "(SELECT 'dbo' AS TABLE_SCHEMA, name AS TABLE_NAME, 'BASE TABLE' AS TABLE_TYPE FROM sqlite_master WHERE type = 'table')" },
             new[] { @"\+ '\.' \+", "|| '.' ||" },
         };
@@ -285,15 +287,16 @@ namespace SqlServer
             writer.Write((ushort)types.Length);
             for (int i = 0; i < types.Length; i++)
             {
-                string name = reader.GetDataTypeName(i).ToLowerInvariant();
+                string[] column = reader.GetName(i).Split(':');
+                string name = (column.Length > 1 ? column[1] : reader.GetDataTypeName(i)).ToLowerInvariant();
                 types[i] = name.Contains("bigint") ? new byte[] { 0x26, 8 } : name.Contains("int") ? new byte[] { 0x26, 4 }
                     : name.Contains("bit") ? new byte[] { 0x68, 1 } : name.Contains("float") || name.Contains("real") ? new byte[] { 0x6D, 8 }
                     : name.Contains("binary") || name.Contains("blob") ? new byte[] { 0xA5, 0xFF, 0xFF } : new byte[] { 0xE7, 0xFF, 0xFF, 0x09, 0x04, 0xD0, 0x00, 0x34 };
                 writer.Write(0);
                 writer.Write((ushort)1);
                 writer.Write(types[i]);
-                writer.Write((byte)reader.GetName(i).Length);
-                writer.Write(Encoding.Unicode.GetBytes(reader.GetName(i)));
+                writer.Write((byte)column[0].Length);
+                writer.Write(Encoding.Unicode.GetBytes(column[0]));
             }
             int count = 0;
             for (; any; any = reader.Read(), count++)

@@ -33,7 +33,6 @@ namespace SqlServer
             new[] { @"INFORMATION_SCHEMA\.TABLES", "(SELECT 'dbo' AS TABLE_SCHEMA, name AS TABLE_NAME, 'BASE TABLE' AS TABLE_TYPE FROM sqlite_master WHERE type = 'table')" },
             new[] { @"\+ '\.' \+", "|| '.' ||" },
         };
-        private static readonly byte[] Collation = { 0x09, 0x04, 0xD0, 0x00, 0x34 };
 
         private readonly Stream stream;
         private readonly string folder;
@@ -85,10 +84,6 @@ namespace SqlServer
                     {
                         Login(data, writer);
                     }
-                    else if (type == 6)
-                    {
-                        Done(writer, 0x20, 0, 0);
-                    }
                     else
                     {
                         int headers = request.ReadInt32();
@@ -109,7 +104,7 @@ namespace SqlServer
                     Send(reply.ToArray());
                 }
             }
-            catch (EndOfStreamException)
+            catch (Exception)
             {
                 stream.Dispose();
                 connection?.Dispose();
@@ -153,9 +148,7 @@ namespace SqlServer
             connection.Open();
             writer.Write(new byte[] { 0xE3, (byte)(3 + 2 * database.Length), 0, 1, (byte)database.Length });
             writer.Write(Encoding.Unicode.GetBytes(database));
-            writer.Write(new byte[] { 0, 0xE3, 8, 0, 7, 5 });
-            writer.Write(Collation);
-            writer.Write(new byte[] { 0, 0xAD, 10, 0, 1, 0x74, 0, 0, 4, 0, 10, 50, 0, 0 });
+            writer.Write(new byte[] { 0, 0xE3, 8, 0, 7, 5, 0x09, 0x04, 0xD0, 0x00, 0x34, 0, 0xAD, 10, 0, 1, 0x74, 0, 0, 4, 0, 10, 50, 0, 0 });
             Done(writer, 0, 0, 0);
         }
 
@@ -281,7 +274,6 @@ namespace SqlServer
         private static void WriteResult(BinaryWriter writer, SqliteDataReader reader)
         {
             byte[][] types = new byte[reader.FieldCount][];
-            List<object[]> rows = new List<object[]>();
             bool any = reader.Read();
             writer.Write((byte)0x81);
             writer.Write((ushort)types.Length);

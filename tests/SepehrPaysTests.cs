@@ -64,9 +64,9 @@ namespace tests
         }
 
         [Fact]
-        public void UnlistedReplyCodeIsUndefined()
+        public void UnlistedCodeGetsTheUndefinedText()
         {
-            Assert.Equal("کد پاسخ تعریف نشده است", new SepehrPays().SendRequset(StartTerminal("13")));
+            Assert.Equal("کد پاسخ تعریف نشده است", new SepehrPays().GetPosResponseMessage(13));
         }
     }
 }

@@ -1,6 +1,5 @@
 // Stand-in for the card terminal maker's SDK (namespace VPCPOS), which no registry serves: only the
 // members SepehrPays calls. It carries each request to the terminal over TCP or a serial port.
-using System;
 using System.IO;
 using System.IO.Ports;
 using System.Net.Sockets;

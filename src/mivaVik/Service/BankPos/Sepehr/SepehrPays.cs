@@ -1,6 +1,5 @@
 using System;
 using VPCPOS;
-using static System.Net.Mime.MediaTypeNames;
 
 namespace mivaVik.Service.BankPos.Sepehr
 {
@@ -71,16 +70,16 @@ namespace mivaVik.Service.BankPos.Sepehr
             // runs.
             transaction.CancelTimeout = 60;
             transaction.crequest = request;
-            var resultSafeFoodBuy = transaction.SendMessage(1);
+            var sendResult = transaction.SendMessage(1);
 
             // A nonzero send result goes through the same code table as terminal replies. Only 0
             // moves on to reading RetResponse.
-            if (resultSafeFoodBuy != 0)
+            if (sendResult != 0)
             {
-                return GetPosResponseMessage(resultSafeFoodBuy);
+                return GetPosResponseMessage(sendResult);
             }
 
-            if (!(transaction.IsRecievingData == 1))
+            if (transaction.IsRecievingData != 1)
             {
                 transaction.IsRecievingData = 1;
             }

@@ -55,14 +55,12 @@ namespace mivaVik.Repository
         public dynamic GetRowData(string columnname, string tablename, string querywhere, object parameter)
         {
             var query = @"select " + columnname + @" from " + tablename + @" where " + querywhere + @"";
-            dynamic amount = GetConnectionString().QueryFirstOrDefault(query, parameter);
-            return amount;
+            return GetConnectionString().QueryFirstOrDefault(query, parameter);
         }
         public List<dynamic> GetListRow(string columnname, string tablename, string querywhere, object parameter)
         {
             var query = @"select " + columnname + @" from " + tablename + @" where " + querywhere;
-            List<dynamic> list = GetConnectionString().Query(query, parameter).ToList();
-            return list;
+            return GetConnectionString().Query(query, parameter).ToList();
         }
 
         /// <summary>
@@ -98,23 +96,20 @@ namespace mivaVik.Repository
         {
             var query = @"select  " + columnname + @" from " + tablename + @" where " + querywhere;
             // Returns default(T) when the query yields no row.
-            var result = GetConnectionString().ExecuteScalar<T>(query, parameter);
-            return result;
+            return GetConnectionString().ExecuteScalar<T>(query, parameter);
         }
 
         public dynamic GetCountRow(string columnname, string tablename, string querywhere, object parameter)
         {
             var query = @"select " + columnname + @" from " + tablename + @" where " + querywhere;
-            var result = GetConnectionString().ExecuteScalar(query, parameter);
-            return result;
+            return GetConnectionString().ExecuteScalar(query, parameter);
         }
 
         public int GetListCount(string columnname, string tablename, string querywhere, object parameter)
         {
             // Count of a column skips null values in it; pass * to count every row.
             var query = @"select Count(" + columnname + @") from " + tablename + @" where " + querywhere;
-            var count = GetConnectionString().ExecuteScalar<int>(query, parameter);
-            return count;
+            return GetConnectionString().ExecuteScalar<int>(query, parameter);
         }
 
 
@@ -123,8 +118,7 @@ namespace mivaVik.Repository
         /// </summary>
         public SqlConnection GetConnectionString()
         {
-            SqlConnection con = new SqlConnection(connectionString);
-            return con;
+            return new SqlConnection(connectionString);
         }
     }
 }
